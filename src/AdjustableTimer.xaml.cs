@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using Zalvazo.WPFControlLib;
 using Zalvazo.Devices.Sensors;
 using Pr0fileEditorForms;
 

@@ -126,7 +126,7 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
     }
     protected virtual string GetName(string path)
     {
-        string []pathComponents = path.Split(new char[] {System.IO.Path.PathSeparator, '/', '\\'});
+        string []pathComponents = path.Split(new char[] {System.IO.Path.DirectorySeparatorChar, '/', '\\'});
     
         return pathComponents[pathComponents.Length - 1];
     }
@@ -149,7 +149,7 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
 
         ContextMenu = new ContextMenu();
         ContextMenu.Style = style;
-        ContextMenu.ContextMenuOpening += Event_ContextMenu_Opening;
+        ContextMenuOpening += Event_ContextMenu_Opening;
 
 
         m_removeDirectory = new MenuItem();
@@ -200,7 +200,7 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
     #region Event Handlers
     private void Event_OpenLocation_Click(object sender, RoutedEventArgs e)
     {
-        Process.Start(ResolvedPath);
+        Process.Start(new ProcessStartInfo(ResolvedPath) { UseShellExecute = true });
     }
     private void Event_RemoveDirectory_Click(object sender, RoutedEventArgs e)
     {
@@ -216,8 +216,8 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
         }
         catch (Exception exception)
         {
-            MessageBox.Show(exception.Message,
-                    Localize.DeleteDirectory);
+            MessageBox.Show(Localize.DeleteDirectory,
+                    exception.Message);
         }
     }
     private void Event_ContextMenu_Opening(object sender, ContextMenuEventArgs e)

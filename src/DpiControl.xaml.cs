@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
-using Zalvazo.WPFControlLib;
 using Pr0fileEditorForms;
 using Zalvazo.Devices.Sensors;
 

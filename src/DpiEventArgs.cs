@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Zalvazo.Devices.Sensors;
-using Zalvazo.WPFControlLib;
 
 namespace Zalvazo.Branding.Mainstream
 {

@@ -5,7 +5,6 @@ namespace Zalvazo.Branding.Mainstream
    using System.Windows.Input;
    using System.Windows.Media.Animation;
    using System.Windows.Media;
-   using Zalvazo.WPFControlLib;
 
    /// <summary>
    /// Interaction logic for LiftHeightWithSlider.xaml

@@ -1,6 +1,5 @@
 using global::Pr0fileEditorForms;
 using Microsoft.Win32;
-using PackageUpdate;
 using Zalvazo.CustomArgs;
 using Zalvazo.Devices;
 using Zalvazo.Helpers;
@@ -26,7 +25,7 @@ using BraveRia.Schema;
 
 namespace Zalvazo.Branding.Mainstream
 {
-	public class Mainstream : UserControl, IApplicationView, IShowSeedList, IComponentConnector
+	public partial class Mainstream : UserControl, IApplicationView, IShowSeedList
 	{
 		public event EventHandler ProfileExplorerLoaded;
 		public static readonly DependencyProperty IsExplorerVisibleProperty = DependencyProperty.Register("IsExplorerVisible", typeof(bool), typeof(Mainstream), new PropertyMetadata(false, IsExplorerVisiblePropertyChanged));
@@ -43,70 +42,6 @@ namespace Zalvazo.Branding.Mainstream
 		private List<CultureInfo> m_languageList;
 
 		private Threading m_threadHelper = new Threading();
-
-		internal Mainstream w_mainstream;
-
-		internal BeginStoryboard BeginStoryboard_ShowExplorer;
-
-		internal BeginStoryboard BeginStoryboard_HideExplorer;
-
-		internal Grid w_mainGrid;
-
-		internal Rectangle animationHolder;
-
-		internal Grid w_addControls;
-
-		internal StackPanel w_logos;
-
-		internal Image w_galraZoLogo;
-
-		internal Image w_deviceLogo;
-
-		internal StackPanel w_windowControls;
-
-		internal Button w_minimize;
-
-		internal Button w_maximize;
-
-		internal Button w_close;
-
-		internal TabControl w_navigation;
-
-		internal TabItem w_useToModifyStyle;
-
-		internal LanguageSelection w_languageSelection;
-
-		internal Grid w_footerGrid;
-
-		internal StackPanel w_versionStack;
-
-		internal Label w_softwareVersion;
-
-		internal Label w_driverVersion;
-
-		internal Label w_firmwareVersion;
-
-		internal Grid w_profiles;
-
-		internal Border w_explorerContainer;
-
-		internal Button w_createNewButton;
-
-		internal ProfileExplorer w_explorer;
-
-		internal ComboBox w_deviceList;
-
-		internal Button w_importButton;
-
-		internal Button w_clearButton;
-
-		internal Grid w_explorerAdditions;
-
-		internal TextBox w_profileName;
-
-		internal CheckBox w_explorerSwitch;
-
-		private bool _contentLoaded;
 
 		public bool IsExpolerEnabled
 		{
@@ -513,7 +448,7 @@ namespace Zalvazo.Branding.Mainstream
 				for (uint num = 0u; num < uint.MaxValue; num++)
 				{
 					string path = directory + "\\" + global::Pr0fileEditorForms.Localize.Untitled + ((num == 0) ? string.Empty : num.ToString()) + "." + Folders.Pr0fileExtension;
-					if (!File.Exists(path))
+					if (!System.IO.File.Exists(path))
 					{
 						ProfileDoc.Instance.Profile.SaveEmptyProfile(path);
 						break;
@@ -562,13 +497,13 @@ namespace Zalvazo.Branding.Mainstream
 				foreach (string text in fileNames)
 				{
 					string text2 = w_explorer.ProfileWorkingDirectory + "\\" + System.IO.Path.GetFileName(text);
-					if (File.Exists(text2))
+					if (System.IO.File.Exists(text2))
 					{
 						for (int j = 1; j < int.MaxValue; j++)
 						{
 							string text3 = System.IO.Path.GetFileNameWithoutExtension(text2) + j + System.IO.Path.GetExtension(text2);
 							text3 = w_explorer.ProfileWorkingDirectory + "\\" + text3;
-							if (!File.Exists(text3))
+							if (!System.IO.File.Exists(text3))
 							{
 								text2 = text3;
 								break;
@@ -577,7 +512,7 @@ namespace Zalvazo.Branding.Mainstream
 					}
 					try
 					{
-						File.Copy(text, text2);
+						System.IO.File.Copy(text, text2);
 						continue;
 					}
 					catch (Exception exception)
@@ -679,7 +614,7 @@ namespace Zalvazo.Branding.Mainstream
 
 		private void ShowProfileModifiedExternallyDialog()
 		{
-			global::Pr0fileEditorForms.MessageBox messageBox = new global::Pr0fileEditorForms.MessageBox
+			MessageBox messageBox = new MessageBox
 			{
 				Title = global::Pr0fileEditorForms.Localize.ProfileModified,
 				Owner = Application.Current.Windows[0],
@@ -716,138 +651,6 @@ namespace Zalvazo.Branding.Mainstream
 			if (eventHandler != null)
 			{
 				eventHandler(this, null);
-			}
-		}
-
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		public void InitializeComponent()
-		{
-			if (!_contentLoaded)
-			{
-				_contentLoaded = true;
-				Uri resourceLocator = new Uri("/Mainstream;component/mainstream.xaml", UriKind.Relative);
-				Application.LoadComponent(this, resourceLocator);
-			}
-		}
-
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		internal Delegate _CreateDelegate(Type delegateType, string handler)
-		{
-			return Delegate.CreateDelegate(delegateType, this, handler);
-		}
-
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		void IComponentConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			case 1:
-				w_mainstream = (Mainstream)target;
-				break;
-			case 2:
-				BeginStoryboard_ShowExplorer = (BeginStoryboard)target;
-				break;
-			case 3:
-				BeginStoryboard_HideExplorer = (BeginStoryboard)target;
-				break;
-			case 4:
-				w_mainGrid = (Grid)target;
-				break;
-			case 5:
-				animationHolder = (Rectangle)target;
-				break;
-			case 6:
-				w_addControls = (Grid)target;
-				break;
-			case 7:
-				w_logos = (StackPanel)target;
-				break;
-			case 8:
-				w_galraZoLogo = (Image)target;
-				break;
-			case 9:
-				w_deviceLogo = (Image)target;
-				break;
-			case 10:
-				w_windowControls = (StackPanel)target;
-				break;
-			case 11:
-				w_minimize = (Button)target;
-				w_minimize.Click += Event_Minimize_Click;
-				break;
-			case 12:
-				w_maximize = (Button)target;
-				w_maximize.Click += Event_Maximize_Click;
-				break;
-			case 13:
-				w_close = (Button)target;
-				w_close.Click += Event_Close_Click;
-				break;
-			case 14:
-				w_navigation = (TabControl)target;
-				break;
-			case 15:
-				w_useToModifyStyle = (TabItem)target;
-				break;
-			case 16:
-				w_languageSelection = (LanguageSelection)target;
-				break;
-			case 17:
-				w_footerGrid = (Grid)target;
-				break;
-			case 18:
-				w_versionStack = (StackPanel)target;
-				break;
-			case 19:
-				w_softwareVersion = (Label)target;
-				break;
-			case 20:
-				w_driverVersion = (Label)target;
-				break;
-			case 21:
-				w_firmwareVersion = (Label)target;
-				break;
-			case 22:
-				w_profiles = (Grid)target;
-				w_profiles.MouseLeftButtonDown += Event_Profiles_MouseLeftButtonDown;
-				break;
-			case 23:
-				w_explorerContainer = (Border)target;
-				break;
-			case 24:
-				w_createNewButton = (Button)target;
-				w_createNewButton.Click += Event_CreateNewButton_Click;
-				break;
-			case 25:
-				w_explorer = (ProfileExplorer)target;
-				break;
-			case 26:
-				w_deviceList = (ComboBox)target;
-				break;
-			case 27:
-				w_importButton = (Button)target;
-				w_importButton.Click += Event_Import_Clicked;
-				break;
-			case 28:
-				w_clearButton = (Button)target;
-				w_clearButton.Click += Event_Clear_Clicked;
-				break;
-			case 29:
-				w_explorerAdditions = (Grid)target;
-				break;
-			case 30:
-				w_profileName = (TextBox)target;
-				break;
-			case 31:
-				w_explorerSwitch = (CheckBox)target;
-				break;
-			default:
-				_contentLoaded = true;
-				break;
 			}
 		}
 	}

@@ -138,8 +138,8 @@ public partial class PackageUpdate : UserControl
         // Start or continue processing data.
         if (string.Compare(m_lastDataUrl, dataUrl, true, System.Globalization.CultureInfo.InvariantCulture) != 0)
         {
-            StartPackageReadThread();
             m_lastDataUrl = dataUrl;
+            StartPackageReadThread();
         }
         else
         {
@@ -327,7 +327,7 @@ public partial class PackageUpdate : UserControl
             case PackageStatus.Install:
                 try
                 {
-                    Process.Start(new ProcessStartInfo(m_softwareDownload.Tag as string));
+                    Process.Start(new ProcessStartInfo(m_softwareDownload.Tag as string) { UseShellExecute = true });
                     Mainstream.Instance.Close();
                 }
                 catch
@@ -352,7 +352,7 @@ public partial class PackageUpdate : UserControl
             case PackageStatus.Install:
                 try
                 {
-                    Process.Start(new ProcessStartInfo(m_driverDownload.Tag as string));
+                    Process.Start(new ProcessStartInfo(m_driverDownload.Tag as string) { UseShellExecute = true });
                 }
                 catch
                 {

@@ -52,8 +52,8 @@ namespace Zalvazo.Branding.Mainstream
         }
 
         /// <summary>
-        /// Both arrows are enabled first, then at most one is disabled; with a single page only the
-        /// left arrow is disabled.
+        /// Both arrows are enabled first, then each is disabled at its end; with a single page both
+        /// arrows are disabled.
         /// </summary>
         private void UpdatePageArrows()
         {
@@ -62,7 +62,7 @@ namespace Zalvazo.Branding.Mainstream
 
             if (w_pagePips.Selected == 1)
                 w_pageLeft.IsEnabled = false;
-            else if (w_pagePips.Selected == w_pagePips.Count)
+            if (w_pagePips.Selected == w_pagePips.Count)
                 w_pageRight.IsEnabled = false;
         }
 

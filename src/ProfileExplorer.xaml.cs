@@ -385,7 +385,7 @@ namespace Zalvazo.Branding.Mainstream
                 foreach (string directory in validDirectories.ToArray())
                 {
                     // If a match is found...
-                    if (string.Compare((string)item.Tag, directory, true, CultureInfo.InvariantCulture) == 0)
+                    if (string.Compare(item.Path, directory, true, CultureInfo.InvariantCulture) == 0)
                     {
                         // the item is already in the valid directories list, so remove it from both lists
                         notFoundItems.Remove(item);

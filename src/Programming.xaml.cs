@@ -18,7 +18,6 @@ using Zalvazo.ProfileEvents;
 using Zalvazo.CustomArgs;
 using System.Drawing;
 using System.Drawing.Imaging;
-using ProfileDoc;
 
 namespace Zalvazo.Branding.Mainstream
 {
@@ -489,7 +488,7 @@ namespace Zalvazo.Branding.Mainstream
             AddDefaultGroupedCommands();
 
             // Verify the favorites file exists before we try to load it
-            if (!File.Exists(FavoritesFullFilename))
+            if (!System.IO.File.Exists(FavoritesFullFilename))
             {
                 m_favorites = AddCommandGroup(FavoritesHeader, null);
             }
@@ -943,13 +942,13 @@ namespace Zalvazo.Branding.Mainstream
         private void ShowCommandEditor()
         {
             Mainstream.Instance.IsExpolerEnabled = false;
-            ShowCommandEditor_BeginStoryboard.Storyboard.Begin();
+            ((System.Windows.Media.Animation.BeginStoryboard)FindResource("ShowCommandEditor")).Storyboard.Begin(this);
         }
 
         private void HideCommandEditor()
         {
             Mainstream.Instance.IsExpolerEnabled = true;
-            HideCommandEditor_BeginStoryboard.Storyboard.Begin();
+            ((System.Windows.Media.Animation.BeginStoryboard)FindResource("HideCommandEditor")).Storyboard.Begin(this);
         }
 
         private void CancelEdit()

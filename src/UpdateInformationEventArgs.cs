@@ -1,4 +1,3 @@
-using PackageUpdate;
 using System;
 
 namespace Zalvazo.Branding.Mainstream
@@ -21,7 +20,7 @@ namespace Zalvazo.Branding.Mainstream
 			private set;
 		}
 
-		public PackageType PackageType
+		public PackageUpdate.PackageType PackageType
 		{
 			get;
 			private set;
@@ -36,7 +35,7 @@ namespace Zalvazo.Branding.Mainstream
 		/// <summary>
 		/// Copies the arguments as given with no validation, so zero IDs are accepted.
 		/// </summary>
-		public UpdateInformationEventArgs(uint vid, uint pid, PackageType packageType, bool updateAvaiable)
+		public UpdateInformationEventArgs(uint vid, uint pid, PackageUpdate.PackageType packageType, bool updateAvaiable)
 		{
 			Vid = vid;
 			Pid = pid;

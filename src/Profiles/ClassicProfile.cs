@@ -119,6 +119,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             {
                 // Remove our Current Links
                 foreach(MenuItem menuItem in m_myProfileLinkMenuItems) { this.CommandContextMenu.Items.Remove(menuItem); }
+                m_myProfileLinkMenuItems.Clear();
 
                 s_profileLinkList = value;
 

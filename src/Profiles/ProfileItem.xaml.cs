@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Zalvazo.ProfileEditorControl;
 using Zalvazo.ProfileEvents;
-using Zalvazo.ProfileEvents.EventsStructs;
 
 namespace Zalvazo.Branding.Mainstream.Profiles
 {
@@ -117,7 +116,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 this.w_name.Content = this.Mediator.ProfileName;
 
                 // Auto-hide profiles that no longer exist.
-                if (String.IsNullOrEmpty(this.Mediator.Filename) || !File.Exists(this.Mediator.Filename))
+                if (String.IsNullOrEmpty(this.Mediator.Filename) || !System.IO.File.Exists(this.Mediator.Filename))
                 {
                     this.Visibility = Visibility.Collapsed;
                     return;
@@ -329,9 +328,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             string lowerPath;
             foreach (string file in dropFiles )
             {
-                // The comparison is ordinal and case-sensitive. Only an exact ".exe" or ".lnk" is
-                // linked, and other files are skipped.
-                lowerPath = Path.GetExtension(file);
+                // The extension is lower-cased, so ".EXE" or ".LNK" is linked as well; other files
+                // are skipped.
+                lowerPath = Path.GetExtension(file).ToLowerInvariant();
                 if (string.Equals(lowerPath, ".exe") | string.Equals(lowerPath, ".lnk"))
                 {
                     // Each link pairs the dropped program with this profile's file.

@@ -60,9 +60,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         public override void Dispose()
         {
             base.Dispose();
-            RemoveEventHandlers(ApplyProfile);
-            RemoveEventHandlers(ResetProfile);
-            RemoveEventHandlers(ContextMenuOpened);
+            RemoveEventHandlers(ref ApplyProfile);
+            RemoveEventHandlers(ref ResetProfile);
+            RemoveEventHandlers(ref ContextMenuOpened);
             CommandContextMenu.Opened -= new RoutedEventHandler(Event_CommandContextMenu_Opened);
         }
 
@@ -108,7 +108,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         #endregion
 
         #region Private Members
-        private void RemoveEventHandlers(EventHandler<HandledEventArgs> handler)
+        private void RemoveEventHandlers(ref EventHandler<HandledEventArgs> handler)
         {
             if (handler != null)
             {
@@ -118,7 +118,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 }
             }
         }
-        private void RemoveEventHandlers(EventHandler handler)
+        private void RemoveEventHandlers(ref EventHandler handler)
         {
             if (handler != null)
             {

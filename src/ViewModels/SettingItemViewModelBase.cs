@@ -1,9 +1,5 @@
 using Zalvazo.Branding.Mainstream.Models.Device;
-using Zalvazo.Branding.Mainstream.Models.Events;
-using Zalvazo.Branding.Mainstream.Models.Profiles;
-using Zalvazo.Branding.Mainstream.Services.ProfileEditor;
 using Zalvazo.Branding.Mainstream.Services.Settings;
-using Zalvazo.ListBox;
 using Zalvazo.WPF_ControlLib.MVVM;
 
 namespace Zalvazo.Branding.Mainstream.ViewModels

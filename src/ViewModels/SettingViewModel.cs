@@ -29,7 +29,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
 
             ResetToFactoryDefaults = new DelegateCommand(a => Command_ResetToFactoryDefaults());
             // main.cpl opens the Windows mouse control panel.
-            LoadWindowSettings = new DelegateCommand(a => Process.Start("main.cpl"));
+            LoadWindowSettings = new DelegateCommand(a => Process.Start(new ProcessStartInfo("main.cpl") { UseShellExecute = true }));
         }
 
         public List<ISettingItemViewModel> SettingList { get; private set; }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Zalvazo.DirectOutput;
 using Zalvazo.WPF_ControlLib.Colour;
 namespace Zalvazo.Branding.Mainstream.Kameleon.UserControls
 {

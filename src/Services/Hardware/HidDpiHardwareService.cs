@@ -75,7 +75,7 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
                     // Opening can throw. The catch below treats that as no device.
                     var newDpiDevice = new DpiDevice(Seeds.Instance.PluggedInSeed.LinkName);
 
-                    if (HidDevice == null)
+                    if (DpiDevice == null)
                     {
                         DpiDevice = newDpiDevice;
                         hardwareChanged = true;

@@ -1,0 +1,5 @@
+using System.Windows;
+
+// Themed resources are not used. Generic resources, the default styles of the lookless controls,
+// are in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]

@@ -1,0 +1,155 @@
+// Stand-in for the host program's profile editor (Zalvazo.ProfileEditorControl): the one profile
+// document that is open, its file and title, and the notices the application gives it. The
+// profile's contents are the in-memory parts of Zalvazo.ProfileControl.ProfileParts, stored in
+// the file as XML.
+using System;
+using System.Xml.Linq;
+using Zalvazo.CustomArgs;
+using Zalvazo.ProfileControl;
+
+namespace Zalvazo.ProfileEditorControl
+{
+    public class ProfileDoc
+    {
+        private static readonly ProfileDoc s_instance = new ProfileDoc();
+
+        private readonly ProfileDocument m_profile = new ProfileDocument();
+
+        private ProfileDoc()
+        {
+        }
+
+        public static ProfileDoc Instance
+        {
+            get { return s_instance; }
+        }
+
+        public ProfileDocument Profile
+        {
+            get { return m_profile; }
+        }
+    }
+
+    /// <summary>The open profile document.</summary>
+    public class ProfileDocument
+    {
+        private readonly ProfileInfo m_currentProfile = new ProfileInfo();
+        private readonly DocumentData m_doc;
+
+        internal ProfileDocument()
+        {
+            m_doc = new DocumentData(this);
+        }
+
+        public DocumentData Doc
+        {
+            get { return m_doc; }
+        }
+
+        public ProfileInfo CurrentProfile
+        {
+            get { return m_currentProfile; }
+        }
+
+        /// <summary>True once a document was opened or created.</summary>
+        public bool IsProfileLoaded { get; internal set; }
+
+        /// <summary>The application's notice that a document was opened or created: broadcasts NewProfileData.</summary>
+        public void OnNewDoc()
+        {
+            ProfileEvents.EventsInstance.Events.NewProfileData.Broadcast(new NewProfileDataArgs());
+        }
+
+        /// <summary>The application's notice before the document is written to path: an unnamed profile takes the file's name.</summary>
+        public void OnSavingDoc(string path)
+        {
+            if (string.IsNullOrEmpty(CurrentProfile.Name) && !string.IsNullOrEmpty(path))
+            {
+                CurrentProfile.Name = System.IO.Path.GetFileNameWithoutExtension(path);
+            }
+        }
+
+        /// <summary>Writes an empty profile, named after the file, to path; the open document stays.</summary>
+        public void SaveEmptyProfile(string path)
+        {
+            XElement root = new ProfileParts().ToXml(System.IO.Path.GetFileNameWithoutExtension(path));
+            new XDocument(root).Save(path);
+        }
+    }
+
+    public class ProfileInfo
+    {
+        public string Name { get; set; }
+    }
+
+    public class DocumentData
+    {
+        private readonly DocumentTitle m_title = new DocumentTitle();
+        private readonly DocumentFile m_file;
+
+        internal DocumentData(ProfileDocument owner)
+        {
+            m_file = new DocumentFile(owner);
+        }
+
+        public DocumentTitle Title
+        {
+            get { return m_title; }
+        }
+
+        public DocumentFile File
+        {
+            get { return m_file; }
+        }
+    }
+
+    public class DocumentTitle
+    {
+        /// <summary>File of the open document; empty for a new one not yet saved.</summary>
+        public string Path { get; set; }
+    }
+
+    public class DocumentFile
+    {
+        private readonly ProfileDocument m_owner;
+
+        internal DocumentFile(ProfileDocument owner)
+        {
+            m_owner = owner;
+        }
+
+        /// <summary>Makes the profile file at path the open document; false (document unchanged) when it cannot be read as one.</summary>
+        public bool Open(string path)
+        {
+            try
+            {
+                XDocument document = XDocument.Parse(System.IO.File.ReadAllText(path));
+                ProfileParts.Instance.Load(document.Root);
+                string name = (string)document.Root.Attribute("Name");
+                m_owner.CurrentProfile.Name = string.IsNullOrEmpty(name) ? System.IO.Path.GetFileNameWithoutExtension(path) : name;
+                m_owner.Doc.Title.Path = path;
+                m_owner.IsProfileLoaded = true;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Writes the open document to path.</summary>
+        public void Save(string path)
+        {
+            new XDocument(ProfileParts.Instance.ToXml(m_owner.CurrentProfile.Name)).Save(path);
+        }
+
+        /// <summary>Replaces the open document with an empty, untitled one.</summary>
+        public void New()
+        {
+            ProfileParts.Instance.Reset();
+            m_owner.CurrentProfile.Name = string.Empty;
+            m_owner.Doc.Title.Path = string.Empty;
+            m_owner.IsProfileLoaded = true;
+        }
+    }
+}
