@@ -46,17 +46,7 @@ namespace Zalvazo.Branding.Mainstream
         private static string GetFolder(Environment.SpecialFolder root, string name)
         {
             string folder = Path.Combine(Environment.GetFolderPath(root), CompanyFolder, ProductFolder, name);
-            try
-            {
-                Directory.CreateDirectory(folder);
-            }
-            catch (IOException)
-            {
-                // The path is still returned; callers test for the folder before they read it.
-            }
-            catch (UnauthorizedAccessException)
-            {
-            }
+            Directory.CreateDirectory(folder);
             return folder;
         }
     }

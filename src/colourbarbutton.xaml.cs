@@ -66,13 +66,13 @@ namespace Zalvazo.Branding.Mainstream
         {
             base.OnMouseEnter(e);
             m_leftMouseButtonPressed = false;
-            ShowHighlight_BeginStoryboard.Storyboard.Begin();
+            ShowHighlight_BeginStoryboard.Storyboard.Begin(this);
         }
 
         protected override void OnMouseLeave(MouseEventArgs e)
         {
             base.OnMouseLeave(e);
-            HideHighlight_BeginStoryboard.Storyboard.Begin();
+            HideHighlight_BeginStoryboard.Storyboard.Begin(this);
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)

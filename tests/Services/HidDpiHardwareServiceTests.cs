@@ -83,10 +83,11 @@ namespace Zalvazo.Branding.Mainstream.Tests.Services
         [Fact]
         public void PluggingInAnotherMouse_ReplacesAndClosesOpenDevices()
         {
+            var second = AttachMouse("2e05", 8);
             Seeds.Instance.PluggedInSeed = AttachMouse("2e04", 8);
             var oldDpiDevice = m_service.DpiDevice;
 
-            Seeds.Instance.PluggedInSeed = AttachMouse("2e05", 8);
+            Seeds.Instance.PluggedInSeed = second;
 
             Assert.False(oldDpiDevice.IsOpen);
             Assert.Equal(HidLinkName("2e05"), m_service.HidDevice.LinkName);

@@ -64,7 +64,7 @@ namespace Zalvazo.Branding.Mainstream.Services.Settings
 
         public void SaveCurrentHardware()
         {
-            m_hardwareService.HidDevice.SetFeature(new byte[] { 0x01, 0x00 });
+            m_hardwareService.HidDevice.SetFeature(new byte[] { 0x01, 0x01 });
         }
 
         /// <summary>
