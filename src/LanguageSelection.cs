@@ -137,7 +137,7 @@ namespace Zalvazo.Branding.Mainstream
             {
                 if (m_mouseInControl)
                 {
-                    ShowLanguageSelection_BeginStoryboard.Storyboard.Begin(this);
+                    ShowLanguageSelection_BeginStoryboard.Storyboard.Begin();
                 }
             }));
         }

@@ -66,13 +66,13 @@ namespace Zalvazo.Branding.Mainstream
         {
             base.OnMouseEnter(e);
             m_leftMouseButtonPressed = false;
-            ShowHighlight_BeginStoryboard.Storyboard.Begin(this);
+            ShowHighlight_BeginStoryboard.Storyboard.Begin();
         }
 
         protected override void OnMouseLeave(MouseEventArgs e)
         {
             base.OnMouseLeave(e);
-            HideHighlight_BeginStoryboard.Storyboard.Begin(this);
+            HideHighlight_BeginStoryboard.Storyboard.Begin();
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)

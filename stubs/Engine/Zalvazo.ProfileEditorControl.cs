@@ -1,7 +1,8 @@
 // Stand-in for the host program's profile editor (Zalvazo.ProfileEditorControl): the one profile
 // document that is open, its file and title, and the notices the application gives it. The
 // profile's contents are the in-memory parts of Zalvazo.ProfileControl.ProfileParts, stored in
-// the file as XML.
+// the file as XML. A change of the open file by another program is broadcast as
+// ProfileModifiedExternally.
 using System;
 using System.Xml.Linq;
 using Zalvazo.CustomArgs;
@@ -112,6 +113,8 @@ namespace Zalvazo.ProfileEditorControl
     public class DocumentFile
     {
         private readonly ProfileDocument m_owner;
+        private System.IO.FileSystemWatcher m_watcher;
+        private DateTime m_lastWrite;
 
         internal DocumentFile(ProfileDocument owner)
         {
@@ -129,6 +132,7 @@ namespace Zalvazo.ProfileEditorControl
                 m_owner.CurrentProfile.Name = string.IsNullOrEmpty(name) ? System.IO.Path.GetFileNameWithoutExtension(path) : name;
                 m_owner.Doc.Title.Path = path;
                 m_owner.IsProfileLoaded = true;
+                Watch(path);
                 return true;
             }
             catch (Exception)
@@ -141,6 +145,7 @@ namespace Zalvazo.ProfileEditorControl
         public void Save(string path)
         {
             new XDocument(ProfileParts.Instance.ToXml(m_owner.CurrentProfile.Name)).Save(path);
+            m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
         }
 
         /// <summary>Replaces the open document with an empty, untitled one.</summary>
@@ -150,6 +155,36 @@ namespace Zalvazo.ProfileEditorControl
             m_owner.CurrentProfile.Name = string.Empty;
             m_owner.Doc.Title.Path = string.Empty;
             m_owner.IsProfileLoaded = true;
+            Watch(null);
+        }
+
+        /// <summary>Watches the open file; a write that this document did not make is broadcast.</summary>
+        private void Watch(string path)
+        {
+            if (m_watcher != null)
+            {
+                m_watcher.Dispose();
+                m_watcher = null;
+            }
+            if (string.IsNullOrEmpty(path))
+            {
+                return;
+            }
+            m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
+            m_watcher = new System.IO.FileSystemWatcher(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)), System.IO.Path.GetFileName(path));
+            m_watcher.NotifyFilter = System.IO.NotifyFilters.LastWrite;
+            m_watcher.Changed += Event_FileChanged;
+            m_watcher.EnableRaisingEvents = true;
+        }
+
+        private void Event_FileChanged(object sender, System.IO.FileSystemEventArgs e)
+        {
+            DateTime lastWrite = System.IO.File.GetLastWriteTimeUtc(e.FullPath);
+            if (lastWrite != m_lastWrite)
+            {
+                m_lastWrite = lastWrite;
+                ProfileEvents.EventsInstance.Events.ProfileModifiedExternally.Broadcast(new NoArgs());
+            }
         }
     }
 }
