@@ -35,7 +35,7 @@ namespace Zalvazo.Branding.Mainstream
             InitializeComponent();
 
             // A fresh Guid per instance keeps separate PowerConsumption controls from sharing one
-            // radio group, even though Full sits outside the stack.
+            // radio group.
             string groupName = Guid.NewGuid().ToString();
 
             w_powerFullRadio.GroupName = groupName;

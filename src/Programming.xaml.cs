@@ -537,6 +537,7 @@ namespace Zalvazo.Branding.Mainstream
             if (m_favorites != null)
             {
                 m_favorites.AllowDrop = true;
+                m_favorites.Background = System.Windows.Media.Brushes.Transparent;
                 m_favorites.Drop += Event_Favoriates_Drop;
                 foreach (CommandViewer viewer in m_favorites.w_commands.Children)
                 {

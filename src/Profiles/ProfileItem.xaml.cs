@@ -391,7 +391,6 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 // Rename the profile name.
                 string newName = this.w_renameTextBox.Text;
                 string oldName = ProfileDoc.Instance.Profile.CurrentProfile.Name;
-                ProfileDoc.Instance.Profile.CurrentProfile.Name = newName;
 
                 // Rename the file.
                 string oldFilename = this.Filename;
@@ -401,6 +400,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 // File.Move throws if the target exists or the source is missing. The catch below
                 // keeps the box open.
                 System.IO.File.Move(this.Filename, newFilename);
+                ProfileDoc.Instance.Profile.CurrentProfile.Name = newName;
                 // Going through the setter refreshes the label and the visibility.
                 this.Filename = newFilename;
                 // The document title path follows only for the selected item.
