@@ -61,11 +61,3 @@ namespace BraveRia.Schema.SD
         public string Keystroke { get; set; }
     }
 }
-
-namespace BraveRia.Schema
-{
-    // Mainstream.cs imports this namespace; nothing in it is used.
-    internal static class SchemaNamespace
-    {
-    }
-}

@@ -31,9 +31,6 @@ namespace Zalvazo.CustomArgs
     /// <summary>The profile button of the device was switched on or off.</summary>
     public class ProfileButtonActivatedChanged : EventArgs
     {
-        public ProfileButtonActivatedChanged()
-        {
-        }
     }
 
     public class ProfileRenamedEventArgs : EventArgs

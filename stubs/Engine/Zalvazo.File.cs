@@ -1,9 +1,6 @@
-// Stand-in for the host program's shortcut library (Zalvazo.File). No available package reads
-// Windows .lnk files, so this writes and reads its own small text format under the .lnk name
-// the profile explorer scans for:
-//   [ZalvazoShortcut]
-//   Target=<full path of the folder>
-// A file in any other format (a real Windows shortcut too) reads as no shortcut (null).
+// Stand-in for the host program's shortcut library (Zalvazo.File): Windows shortcuts (.lnk), read
+// and written through the shell's WScript.Shell object (late bound, target path only). Where that
+// object is missing (not Windows), a shortcut reads as none (null) and none is written.
 using System;
 using System.IO;
 
@@ -11,8 +8,6 @@ namespace Zalvazo.File
 {
     public static class Shortcut
     {
-        internal const string Header = "[ZalvazoShortcut]";
-        internal const string TargetKey = "Target=";
         internal const string Extension = ".lnk";
 
         /// <summary>The shortcut read from path; null when it is missing or not a shortcut.</summary>
@@ -20,35 +15,29 @@ namespace Zalvazo.File
         {
             try
             {
-                FileInfo file = new FileInfo(path);
-                if (!file.Exists || file.Length > 16 * 1024)
+                dynamic link = System.IO.File.Exists(path) ? Open(path) : null;
+                string target = (link == null) ? null : (string)link.TargetPath;
+                if (!string.IsNullOrEmpty(target))
                 {
-                    return null;
-                }
-
-                string[] lines = System.IO.File.ReadAllLines(path);
-                if (lines.Length < 2 || lines[0].Trim() != Header)
-                {
-                    return null;
-                }
-
-                foreach (string line in lines)
-                {
-                    if (line.StartsWith(TargetKey, StringComparison.Ordinal))
-                    {
-                        string target = line.Substring(TargetKey.Length).Trim();
-                        if (target.Length == 0)
-                        {
-                            return null;
-                        }
-                        return new ShortcutInformation(path, target);
-                    }
+                    return new ShortcutInformation(path, target);
                 }
             }
             catch (Exception)
             {
             }
             return null;
+        }
+
+        /// <summary>The shell's shortcut object for path (read from the file when it exists); null without WScript.Shell.</summary>
+        internal static object Open(string path)
+        {
+            Type shellType = Type.GetTypeFromProgID("WScript.Shell");
+            if (shellType == null)
+            {
+                return null;
+            }
+            dynamic shell = Activator.CreateInstance(shellType);
+            return shell.CreateShortcut(path);
         }
     }
 
@@ -87,7 +76,7 @@ namespace Zalvazo.File
 
         /// <summary>
         /// Writes the shortcut. A file of that name pointing elsewhere is kept, and the new
-        /// shortcut gets a numbered name ("Games (2).lnk").
+        /// shortcut gets a numbered name ("Games (2).lnk"). Without WScript.Shell nothing is written.
         /// </summary>
         public void CreateShortcut()
         {
@@ -109,8 +98,13 @@ namespace Zalvazo.File
                 path = Path.Combine(folder, name + " (" + number + ")" + Shortcut.Extension);
             }
 
-            System.IO.File.WriteAllLines(path, new string[] { Shortcut.Header, Shortcut.TargetKey + TargetPath });
-            m_shortcutPath = path;
+            dynamic link = Shortcut.Open(path);
+            if (link != null)
+            {
+                link.TargetPath = TargetPath;
+                link.Save();
+                m_shortcutPath = path;
+            }
         }
     }
 }

@@ -610,10 +610,13 @@ namespace Zalvazo.ProfileControl
     /// <summary>
     /// Shows the name of the command programmed on its section's control. A click raises
     /// LeftClick; a command dropped on it (from a command list or another receiver) programs the
-    /// control; dragging its command away moves it.
+    /// control; dragging its command onto another receiver moves it there, dropped anywhere else it stays.
     /// </summary>
     public class CommandReceiver : Border
     {
+        // Set by the receiver that takes a dropped command; the drag runs on one thread.
+        private static bool s_dropTaken;
+
         private readonly TextBlock m_name = new TextBlock();
         private bool m_pressed;
         private Point m_pressPoint;
@@ -694,10 +697,10 @@ namespace Zalvazo.ProfileControl
             Command dragged = Command;
             RemoveDeleteAdorner();
             RaiseDragDrop(true);
-            DragDropEffects result;
+            s_dropTaken = false;
             try
             {
-                result = DragDrop.DoDragDrop(this, new DataObject(typeof(Command), dragged), DragDropEffects.Move);
+                DragDrop.DoDragDrop(this, new DataObject(typeof(Command), dragged), DragDropEffects.Move);
             }
             finally
             {
@@ -705,7 +708,7 @@ namespace Zalvazo.ProfileControl
             }
 
             // Moved onto another control: this one is cleared.
-            if (result == DragDropEffects.Move && Command == dragged)
+            if (s_dropTaken && Command == dragged)
             {
                 ProfileOperations.AssignCommandToControl(CommandSection.Id, CommandSection.Band, null);
             }
@@ -745,6 +748,7 @@ namespace Zalvazo.ProfileControl
                 }
             }
             ProfileOperations.AssignCommandToControl(CommandSection.Id, CommandSection.Band, stored);
+            s_dropTaken = true;
             e.Effects = DragDropEffects.Move;
             e.Handled = true;
         }

@@ -1,8 +1,8 @@
 // Stand-in for the host program's profile editor (Zalvazo.ProfileEditorControl): the one profile
 // document that is open, its file and title, and the notices the application gives it. The
 // profile's contents are the in-memory parts of Zalvazo.ProfileControl.ProfileParts, stored in
-// the file as XML. A change of the open file by another program is broadcast as
-// ProfileModifiedExternally.
+// the file as XML. A change of the open file (followed through opening and renaming) by another
+// program is broadcast as ProfileModifiedExternally; the document's own saves are not.
 using System;
 using System.Xml.Linq;
 using Zalvazo.CustomArgs;
@@ -85,12 +85,13 @@ namespace Zalvazo.ProfileEditorControl
 
     public class DocumentData
     {
-        private readonly DocumentTitle m_title = new DocumentTitle();
+        private readonly DocumentTitle m_title;
         private readonly DocumentFile m_file;
 
         internal DocumentData(ProfileDocument owner)
         {
             m_file = new DocumentFile(owner);
+            m_title = new DocumentTitle(m_file);
         }
 
         public DocumentTitle Title
@@ -106,13 +107,30 @@ namespace Zalvazo.ProfileEditorControl
 
     public class DocumentTitle
     {
-        /// <summary>File of the open document; empty for a new one not yet saved.</summary>
-        public string Path { get; set; }
+        private readonly DocumentFile m_file;
+        private string m_path;
+
+        internal DocumentTitle(DocumentFile file)
+        {
+            m_file = file;
+        }
+
+        /// <summary>File of the open document; empty for a new one not yet saved. The document watches this file.</summary>
+        public string Path
+        {
+            get { return m_path; }
+            set
+            {
+                m_path = value;
+                m_file.Watch(value);
+            }
+        }
     }
 
     public class DocumentFile
     {
         private readonly ProfileDocument m_owner;
+        private readonly object m_lock = new object();
         private System.IO.FileSystemWatcher m_watcher;
         private DateTime m_lastWrite;
 
@@ -132,7 +150,6 @@ namespace Zalvazo.ProfileEditorControl
                 m_owner.CurrentProfile.Name = string.IsNullOrEmpty(name) ? System.IO.Path.GetFileNameWithoutExtension(path) : name;
                 m_owner.Doc.Title.Path = path;
                 m_owner.IsProfileLoaded = true;
-                Watch(path);
                 return true;
             }
             catch (Exception)
@@ -141,11 +158,14 @@ namespace Zalvazo.ProfileEditorControl
             }
         }
 
-        /// <summary>Writes the open document to path.</summary>
+        /// <summary>Writes the open document to path; the watcher, waiting on the lock, takes this write as the document's own.</summary>
         public void Save(string path)
         {
-            new XDocument(ProfileParts.Instance.ToXml(m_owner.CurrentProfile.Name)).Save(path);
-            m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
+            lock (m_lock)
+            {
+                new XDocument(ProfileParts.Instance.ToXml(m_owner.CurrentProfile.Name)).Save(path);
+                m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
+            }
         }
 
         /// <summary>Replaces the open document with an empty, untitled one.</summary>
@@ -155,36 +175,43 @@ namespace Zalvazo.ProfileEditorControl
             m_owner.CurrentProfile.Name = string.Empty;
             m_owner.Doc.Title.Path = string.Empty;
             m_owner.IsProfileLoaded = true;
-            Watch(null);
         }
 
-        /// <summary>Watches the open file; a write that this document did not make is broadcast.</summary>
-        private void Watch(string path)
+        /// <summary>Watches the file at path (none for an empty path) instead of the one watched so far; a write that this document did not make is broadcast.</summary>
+        internal void Watch(string path)
         {
-            if (m_watcher != null)
+            lock (m_lock)
             {
-                m_watcher.Dispose();
-                m_watcher = null;
+                if (m_watcher != null)
+                {
+                    m_watcher.Dispose();
+                    m_watcher = null;
+                }
+                if (string.IsNullOrEmpty(path))
+                {
+                    return;
+                }
+                m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
+                m_watcher = new System.IO.FileSystemWatcher(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)), System.IO.Path.GetFileName(path));
+                m_watcher.NotifyFilter = System.IO.NotifyFilters.LastWrite;
+                m_watcher.Changed += Event_FileChanged;
+                m_watcher.EnableRaisingEvents = true;
             }
-            if (string.IsNullOrEmpty(path))
-            {
-                return;
-            }
-            m_lastWrite = System.IO.File.GetLastWriteTimeUtc(path);
-            m_watcher = new System.IO.FileSystemWatcher(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)), System.IO.Path.GetFileName(path));
-            m_watcher.NotifyFilter = System.IO.NotifyFilters.LastWrite;
-            m_watcher.Changed += Event_FileChanged;
-            m_watcher.EnableRaisingEvents = true;
         }
 
         private void Event_FileChanged(object sender, System.IO.FileSystemEventArgs e)
         {
-            DateTime lastWrite = System.IO.File.GetLastWriteTimeUtc(e.FullPath);
-            if (lastWrite != m_lastWrite)
+            lock (m_lock)
             {
+                // A late event of a file no longer watched (or of an own save) is not reported.
+                DateTime lastWrite = System.IO.File.GetLastWriteTimeUtc(e.FullPath);
+                if (sender != m_watcher || lastWrite == m_lastWrite)
+                {
+                    return;
+                }
                 m_lastWrite = lastWrite;
-                ProfileEvents.EventsInstance.Events.ProfileModifiedExternally.Broadcast(new NoArgs());
             }
+            ProfileEvents.EventsInstance.Events.ProfileModifiedExternally.Broadcast(new NoArgs());
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host program's profile linking library (Zalvazo.ProfileLinking): links from a
-// program to the profile that goes with it, kept in an XML file, and the icons of those programs.
+// program to the profile that goes with it, kept in an XML file (the links of a renamed profile
+// follow it), and the icons of those programs.
 // File format:
 //   <ProfileLinks>
 //     <Link Program="C:\Games\Game.exe" Profile="C:\Profiles\Game.pr0" />
@@ -9,6 +10,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
+using Zalvazo.CustomArgs;
 
 namespace Zalvazo.ProfileLinking
 {
@@ -57,6 +59,7 @@ namespace Zalvazo.ProfileLinking
 
         public ProfileLinkCollection()
         {
+            ProfileEvents.EventsInstance.Events.ProfileRenamed.Register(Event_ProfileRenamed);
         }
 
         public event EventHandler<ProfileLinkEventArgs> ProfileLinkAdded;
@@ -172,6 +175,21 @@ namespace Zalvazo.ProfileLinking
                 }
             }
             return found;
+        }
+
+        /// <summary>Points the links of the renamed profile's old file to its new file and saves when any moved.</summary>
+        private void Event_ProfileRenamed(ProfileRenamedEventArgs args)
+        {
+            List<ProfileLink> links = FindProfile(args.OldFilename);
+            foreach (ProfileLink link in links)
+            {
+                Remove(link);
+                Add(new ProfileLink(link.Program, args.NewFilename));
+            }
+            if (links.Count > 0)
+            {
+                Save();
+            }
         }
 
         private int IndexOfProgram(string program)
