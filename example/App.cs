@@ -8,9 +8,10 @@ namespace Zalvazo.Branding.Mainstream.Example
     public class App : Application
     {
         [STAThread]
-        public static void Main()
+        public static void Main(string[] args)
         {
-            new App().Run(new MainWindow());
+            // The first argument, when given, is the address of the update-package list.
+            new App().Run(new MainWindow(args.Length > 0 ? args[0] : null));
         }
     }
 }
