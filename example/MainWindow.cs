@@ -167,14 +167,14 @@ namespace Zalvazo.Branding.Mainstream.Example
                 new ModesComboBox(),
                 new PagePipsWithArrows { Count = 5, Selected = 1 },
                 new ColourPicker { InitialColour = Colors.SteelBlue },
-                new ColourBarButton(),
+                new ColourBarButton { Width = 120, Height = 24 },
                 new ColourEditor(),
                 new BlankPage { Width = 160, Height = 100, Stoke = Brushes.Gray, StrokeThickness = 1 },
                 new KameleonPageContainer
                 {
-                    DeviceContainer = new ColourControl { Red = 255, Alpha = 255 },
-                    CommandsContainer = new ButtonColourControl { Green = 255, Alpha = 255 },
-                    EditorContainer = new ColourCalloutControl { Blue = 255, Alpha = 255 }
+                    DeviceContainer = new ColourControl { Width = 60, Height = 60, Red = 255, Alpha = 255 },
+                    CommandsContainer = new ButtonColourControl { Width = 60, Height = 60, Green = 255, Alpha = 255 },
+                    EditorContainer = new ColourCalloutControl { Width = 60, Height = 60, Blue = 255, Alpha = 255 }
                 },
                 delays,
                 m_packageUpdate,
@@ -251,6 +251,8 @@ namespace Zalvazo.Branding.Mainstream.Example
             m_programming.Uninitialize();
             m_packageUpdate.Uninitialize();
             m_view.Uninitialize();
+            // The view gives the device back: a scan tick still waiting then finds no device.
+            m_view.Device = null;
             m_hardware.Uninitialize();
         }
     }
