@@ -81,13 +81,13 @@ namespace Zalvazo.Branding.Mainstream {
             base.OnMouseMove(e);
 
             // A drag starts on the first move after a left press. DoDragDrop blocks until the drop
-            // ends, and errors from it are ignored.
+            // ends, and errors from it, or from a viewer that holds no command, are ignored.
             if (m_leftMouseButtonDown == false) {
                 return;
             }
 
-            var data = new DataObject(m_data);
             try {
+                var data = new DataObject(m_data);
                 Programming.ShowDragDrop(w_icon.Source);
                 DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
             } catch (Exception) {

@@ -84,7 +84,8 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
         private set
         {
             m_resolvedPath = value;
-            DisplayName = GetName(m_resolvedPath);
+            // A path that resolves to no folder shows its own name.
+            DisplayName = GetName(m_resolvedPath ?? m_path);
         }
     }
     [Category("Directory")]
@@ -116,6 +117,8 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
         {
             m_clickedIncontrol = false;
 
+            // The args are reused, so a handler's Handled from an earlier click is cleared.
+            w_clickEventArgs.Handled = false;
             RaiseEvent(w_clickEventArgs);
         }
     }
@@ -193,7 +196,7 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
     }
     private bool IsLink(string path)
     {
-        return (string.CompareOrdinal(path, path.Length - 4, ".lnk", 0, 4) == 0);
+        return path.EndsWith(".lnk", StringComparison.Ordinal);
     }
 
 
@@ -204,14 +207,14 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
     }
     private void Event_RemoveDirectory_Click(object sender, RoutedEventArgs e)
     {
-        if (IsLink(Path) == true)
-        {
-            System.IO.File.Delete(Path);
-            return;
-        }
-
         try
         {
+            if (IsLink(Path) == true)
+            {
+                System.IO.File.Delete(Path);
+                return;
+            }
+
             System.IO.Directory.Delete(ResolvedPath);
         }
         catch (Exception exception)

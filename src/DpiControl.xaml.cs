@@ -21,7 +21,7 @@ namespace Zalvazo.Branding.Mainstream
 	  /// <summary>
 	  /// This is storage of the last known valies of all dpi settings
 	  /// </summary>
-	  private DpiValue[] m_dpiValues = new DpiValue[2]; //we stat ut with 2 possible settings
+	  private DpiValue[] m_dpiValues = { new DpiValue(), new DpiValue() }; //we stat ut with 2 possible settings
 	  /// <summary>
 	  /// The mode is 1-indexed. Its slot in m_dpiValues is always DpiMode - 1.
 	  /// </summary>

@@ -118,7 +118,7 @@ namespace Zalvazo.Branding.Mainstream
         /// Property to set/get the padding
         /// </summary>
         [Category("LabeledSlider")]
-        public Thickness FooterPadding { get { return w_min.Padding; } set { w_min.Padding = value; } }
+        public Thickness FooterPadding { get { return w_min.Padding; } set { w_min.Padding = value; w_max.Padding = value; } }
 
         /// <summary>
         /// Property to set/get the title padding

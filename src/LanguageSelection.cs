@@ -116,6 +116,12 @@ namespace Zalvazo.Branding.Mainstream
         // User selected a new language
         void Event_LanguageList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // A ctrl-click clears the selection; the current language is highlighted again.
+            if (w_languageList.SelectedItem == null)
+            {
+                HighlightCurrentLanguage();
+                return;
+            }
             Zalvazo.Localization.Language.SetCulture((System.Globalization.CultureInfo)(w_languageList.SelectedItem as LanguageInfo));
             // This control hears its own broadcast and refreshes its highlight through
             // Event_LanguageChanged.

@@ -117,12 +117,14 @@ namespace Zalvazo.Branding.Mainstream
 					}
 					case Distance.Undefined:
 					{
-						// Clearing raises no Checked event, so LiftHeightChanged does not fire.
+						// Clearing raises no Checked event, so LiftHeightChanged does not fire and the
+						// image is moved back here.
 						w_liftOffHeight200.IsChecked = false;
 						w_liftOffHeight350.IsChecked = false;
 						w_liftOffHeight500.IsChecked = false;
 						w_liftOffHeight700.IsChecked = false;
 						w_liftOffHeight1000.IsChecked = false;
+						UpdateUi();
 						break;
 					}
 				}

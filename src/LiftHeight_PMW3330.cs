@@ -142,8 +142,9 @@ namespace Zalvazo.Branding.Mainstream
         private void UpdateUi()
         {
             // The bottom margin grows by twice the numeric distance value; with a value of 2 and a
-            // bottom of 10 it becomes 14. With no radio checked the 0xFF value adds 510.
-            w_image.Margin = new Thickness(ImageMargin.Left, ImageMargin.Top, ImageMargin.Right, ImageMargin.Bottom + ((int)Value) * 2);
+            // bottom of 10 it becomes 14. With no radio checked (0xFF) the image stays at ImageMargin.
+            int distance = (Value == (LiftHeight.Distance)0xFF) ? 0 : (int)Value;
+            w_image.Margin = new Thickness(ImageMargin.Left, ImageMargin.Top, ImageMargin.Right, ImageMargin.Bottom + distance * 2);
         }
         #endregion
 

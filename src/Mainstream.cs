@@ -477,6 +477,8 @@ namespace Zalvazo.Branding.Mainstream
 					(item.Content as IShowSeedList).SeedList = m_seedList;
 				}
 			}
+			// A list handed over again replaces the earlier binding, which Items.Clear would refuse.
+			BindingOperations.ClearBinding(w_deviceList, ItemsControl.ItemsSourceProperty);
 			w_deviceList.Items.Clear();
 			Binding binding = new Binding();
 			binding.Source = m_seedList;

@@ -72,9 +72,10 @@ namespace Zalvazo.Branding.Mainstream
                 return;
 
             SaiNode.Schema.SD.Shift shift = w_modesComboBox.SelectedItem as SaiNode.Schema.SD.Shift;
-            // Throws KeyNotFoundException for a shift beyond the third, since only three brushes
-            // exist.
-            w_modesComboBox.BorderBrush = m_modeColours[shift.Guid];
+            // A shift beyond the third has no colour, since only three brushes exist.
+            SolidColorBrush brush;
+            m_modeColours.TryGetValue(shift.Guid, out brush);
+            w_modesComboBox.BorderBrush = brush;
 
             ProfileControl.ProfileParts.Instance.ShiftState = shift;			
 		}

@@ -85,8 +85,8 @@ namespace Zalvazo.Branding.Mainstream
             base.OnApplyTemplate();
             ApplyLocalizationStrings();
 
-            // Binding to the dictionary's Values takes a snapshot; items added later may not show
-            // until rebinding.
+            // Binding to the dictionary's Values takes a snapshot; the add, remove and clear methods
+            // refresh it.
             w_xAxisCombo.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding() { Source = m_axisXDictionary.Values });
             w_yAxisCombo.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding() { Source = m_axisYDictionary.Values });
 
@@ -104,11 +104,13 @@ namespace Zalvazo.Branding.Mainstream
         public void AddXAxisItem(UInt32 id, String name)
         {
             m_axisXDictionary.Add(id, new Label() { Content = name, Tag = id });
+            w_xAxisCombo.Items.Refresh();
         }
 
         public void AddYAxisItem(UInt32 id, String name)
         {
             m_axisYDictionary.Add(id, new Label() { Content = name, Tag = id });
+            w_yAxisCombo.Items.Refresh();
         }
 
         public void RemoveXAxisItem(UInt32 id)
@@ -116,6 +118,7 @@ namespace Zalvazo.Branding.Mainstream
             // remove this value from the combobox
             if (m_axisXDictionary.ContainsKey(id))
                 m_axisXDictionary.Remove(id);
+            w_xAxisCombo.Items.Refresh();
         }
 
         public void RemoveYAXisItem(UInt32 id)
@@ -123,12 +126,15 @@ namespace Zalvazo.Branding.Mainstream
             // remove this value from the combobox
             if (m_axisYDictionary.ContainsKey(id))
                 m_axisYDictionary.Remove(id);
+            w_yAxisCombo.Items.Refresh();
         }
 
         public void Clear()
         {
             m_axisXDictionary.Clear();
             m_axisYDictionary.Clear();
+            w_xAxisCombo.Items.Refresh();
+            w_yAxisCombo.Items.Refresh();
         }
 
         public void UpdateXAxisItem(UInt32 id, String name)

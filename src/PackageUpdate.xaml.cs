@@ -320,7 +320,7 @@ public partial class PackageUpdate : UserControl
         {
             case PackageStatus.UpdateAvailble:
                 m_softwareStatus = PackageStatus.Downloading;
-                m_softwareDownload.Tag = (System.IO.Path.GetTempFileName() + ".exe");
+                m_softwareDownload.Tag = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".exe");
                 m_softwareDownload.AsyncDownload(m_newSoftwareDownload, m_softwareDownload.Tag as string, Event_SoftwareDownloadFinished);
                 break;
 
@@ -330,8 +330,9 @@ public partial class PackageUpdate : UserControl
                     Process.Start(new ProcessStartInfo(m_softwareDownload.Tag as string) { UseShellExecute = true });
                     Mainstream.Instance.Close();
                 }
-                catch
+                catch (Exception exception)
                 {
+                    MessageBox.Show(Localize.Install, exception.Message);
                 }
                 break;
         }
@@ -345,7 +346,7 @@ public partial class PackageUpdate : UserControl
         {
             case PackageStatus.UpdateAvailble:
                 m_driverStatus = PackageStatus.Downloading;
-                m_driverDownload.Tag = (System.IO.Path.GetTempFileName() + ".exe");
+                m_driverDownload.Tag = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".exe");
                 m_driverDownload.AsyncDownload(m_newDriverDownload, m_driverDownload.Tag as string, Event_DriverDownloadFinished);
                 break;
 
@@ -354,8 +355,9 @@ public partial class PackageUpdate : UserControl
                 {
                     Process.Start(new ProcessStartInfo(m_driverDownload.Tag as string) { UseShellExecute = true });
                 }
-                catch
+                catch (Exception exception)
                 {
+                    MessageBox.Show(Localize.Install, exception.Message);
                 }
                 break;
         }

@@ -53,14 +53,14 @@ namespace Zalvazo.Branding.Mainstream
 
         /// <summary>
         /// Both arrows are enabled first, then each is disabled at its end; with a single page both
-        /// arrows are disabled.
+        /// arrows are disabled, and with none selected (0) the left arrow is.
         /// </summary>
         private void UpdatePageArrows()
         {
             w_pageLeft.IsEnabled = true;
             w_pageRight.IsEnabled = true;
 
-            if (w_pagePips.Selected == 1)
+            if (w_pagePips.Selected <= 1)
                 w_pageLeft.IsEnabled = false;
             if (w_pagePips.Selected == w_pagePips.Count)
                 w_pageRight.IsEnabled = false;
@@ -68,8 +68,7 @@ namespace Zalvazo.Branding.Mainstream
 
         private void Event_PageLeft_Click(object sender, RoutedEventArgs e)
         {
-            // No lower bound here; the left arrow is disabled on page 1, and PagePips must handle
-            // a lower value.
+            // No lower bound here; the left arrow is disabled on page 1 and with none selected.
             w_pagePips.Selected -= 1;
         }
 

@@ -148,9 +148,10 @@ namespace Zalvazo.Branding.Mainstream
             m_animCrosshair.Completed += Event_AnimCrosshair_Completed;
 
             w_precisionSlider.Slider.ValueChanged += Event_PrecisionSlider_ValueChanged;
-            // This starts the first cycle, so the storyboard must already be built. If layout has
-            // not run yet, ActualWidth is 0 and that first cycle does not move.
-            IsCrosshairAnimationRunning = true;
+            // This starts the first cycle unless the control is disabled, so the storyboard must
+            // already be built. If layout has not run yet, ActualWidth is 0 and that first cycle
+            // does not move.
+            IsCrosshairAnimationRunning = IsEnabled;
             ApplyLocalizationStrings();
             UpdateUi();
         }

@@ -449,6 +449,8 @@ namespace Zalvazo.Branding.Mainstream
             // the folder time has not changed.
             if (LoadedProfileItem != null && !System.IO.File.Exists(LoadedProfileItem.Filename))
             {
+                // Taken out of the list here, so the rebuild below does not release it again.
+                w_profileStack.Children.Remove(LoadedProfileItem);
                 LoadedProfileItem.Delete();
                 LoadedProfileItem.Dispose();
                 LoadedProfileItem = null;

@@ -206,6 +206,12 @@ namespace Zalvazo.Branding.Mainstream
                 return;
             }
 
+            // A typed value above the range stays in the text while the slider rests at its maximum.
+            if (slider.Value == slider.Maximum && Time > slider.Maximum)
+            {
+                return;
+            }
+
             // The cast truncates the fraction, e.g. 37.8 becomes "37".
             w_numberBox.Text = ((uint)slider.Value).ToString();
         }

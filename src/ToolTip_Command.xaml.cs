@@ -41,7 +41,7 @@ namespace Zalvazo.Branding.Mainstream
                 // A null source hides the slot instead of leaving an empty region beside the text.
                 if (value == null)
                 {
-                    w_image.Visibility = Visibility.Hidden;
+                    w_image.Visibility = Visibility.Collapsed;
                 }
                 else
                 {

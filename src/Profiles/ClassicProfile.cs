@@ -289,10 +289,9 @@ namespace Zalvazo.Branding.Mainstream.Profiles
                 }
                 m_profileLinkCollection.Save(); // Serialize once, so we do not thrash the drive when saving each profile.
                 ProfileEvents.EventsInstance.Events.Command_DeleteProfile.Broadcast(new com.DeleteProfileEventArgs(m_filename)); // Delete our Profile
-                // Any exception in the steps above is swallowed, so a failure part-way leaves the
-                // profile undisposed and shows no message.
+                // A failure part-way leaves the profile undisposed, and its message is shown.
                 Dispose(); // Dispose of the object that called us.
-            } catch { }
+            } catch (Exception e) { MsgBox.MessageBoxOK(e.Message, "Delete: Error"); }
         }
 
         public virtual void Reset()
@@ -368,6 +367,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             ProfileEvents.EventsInstance.Events.StartupProfileChanged.Unregister(Event_StartupProfileChanged);
             ProfileEvents.EventsInstance.Events.DeviceChanged.Unregister(Event_DeviceChanged);
             ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+            LinkCollection = null; // The collection outlives us; stop following its links.
 
             m_disposed = true;
         }
@@ -595,7 +595,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             m_myProfileLinkMenuItems.Add(menuItem);
 
             // The 48x48 icon feeds the tooltip and the 16x16 icon feeds the menu entry. Each
-            // native icon is destroyed once it has been converted to a bitmap source. A missing
+            // native icon and its bitmap are released once converted to a bitmap source. A missing
             // icon only leaves that image unset.
             Drawing.Icon icon       = ProfileLinking.FileIcon.GetFileIcon(newLink.Program, ProfileLinking.FileIcon.Size.Size48x48);
             ImageSource imageSource;
@@ -605,7 +605,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             menuItem.ToolTip        = new ToolTip() { Content = command, Style = this.ToolTipStyle };
             if (icon != null) 
             { 
-                imageSource         = Helper.ImageHelpers.ConvertToBitmapSource(icon.ToBitmap());
+                using (Drawing.Bitmap bitmap = icon.ToBitmap()) { imageSource = Helper.ImageHelpers.ConvertToBitmapSource(bitmap); }
                 command.ImageSource = imageSource; 
                 ProfileLinking.FileIcon.DestroyIcon(icon); 
             }
@@ -613,7 +613,7 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             icon                    = ProfileLinking.FileIcon.GetFileIcon(newLink.Program, ProfileLinking.FileIcon.Size.Size16x16);
             if (icon != null) 
             { 
-                imageSource         = Helper.ImageHelpers.ConvertToBitmapSource(icon.ToBitmap());
+                using (Drawing.Bitmap bitmap = icon.ToBitmap()) { imageSource = Helper.ImageHelpers.ConvertToBitmapSource(bitmap); }
                 menuItem.Icon       = new Image() { Source = imageSource }; 
                 ProfileLinking.FileIcon.DestroyIcon(icon); 
             }

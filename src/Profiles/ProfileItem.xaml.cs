@@ -247,6 +247,8 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
+            // A click inside the open rename box is left to the box, so the caret can be placed.
+            if (this.w_renameTextBox.IsMouseOver) return;
 
             // If the mouse down/up both occurred inside this control, consider it clicked.
             if (this.m_clickedInControl && this.IsSelected)
@@ -479,7 +481,8 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         {
             char[] invalidFilenameChars = Path.GetInvalidFileNameChars();
             // Only the first character of the input is checked against the invalid file-name set,
-            // e.g. '\' or ':'.
+            // e.g. '\' or ':'. An empty composition has nothing to check.
+            if (String.IsNullOrEmpty(e.Text)) return;
             char enteredChar = e.Text[0];
 
             foreach (char invalidChar in invalidFilenameChars)

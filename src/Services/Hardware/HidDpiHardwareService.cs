@@ -86,19 +86,25 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
                         DpiDevice = newDpiDevice;
                         hardwareChanged = true;
                     }
+                    else
+                    {
+                        // The same device is still open, so the spare handle is not kept.
+                        newDpiDevice.Close();
+                    }
                 }
                 catch
                 {
                     // Any failure while opening is handled as if the device were unplugged.
+                    if (DpiDevice != null)
+                        DpiDevice.Close();
+
                     DpiDevice = null;
                     hardwareChanged = true;
                 }
             }
-            else
+            else if (DpiDevice != null)
             {
-                if (DpiDevice != null)
-                    DpiDevice.Close();
-
+                DpiDevice.Close();
                 DpiDevice = null;
                 hardwareChanged = true;
             }
@@ -109,12 +115,18 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
             if (hardwareChanged)
             {
                 #region convert DpiDevice to HidDevice
+                if (HidDevice != null)
+                    HidDevice.Close();
+
                 HidDevice = ConvertToHidDevice(DpiDevice);
                 #endregion
 
                 #region convert DpiDevice to TorontoDevice
                 // If the Toronto handle fails to open, it is left null and the other two handles
                 // are kept.
+                if (TorontoDevice != null)
+                    TorontoDevice.Close();
+
                 try
                 {
                     TorontoDevice = DpiDevice == null ? null : new TorontoDevice(DpiDevice.LinkName);
@@ -154,9 +166,16 @@ namespace Zalvazo.Branding.Mainstream.Services.Hardware
                         var newDevice = new HidDevice(device.LinkName);
 
                         // Interfaces that report no feature report length cannot carry settings,
-                        // so they are not used.
+                        // so they are not used; a handle that is not kept is closed.
                         if (newDevice.Capabilities.FeatureReportByteLength > 0)
+                        {
+                            if (newHidDevice != null)
+                                newHidDevice.Close();
+
                             newHidDevice = newDevice;
+                        }
+                        else
+                            newDevice.Close();
                     }
                     catch
                     {
