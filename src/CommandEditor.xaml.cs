@@ -161,7 +161,7 @@ namespace Zalvazo.Branding.Mainstream
 
             if (key >= Key.D0 && key <= Key.D9)
             {
-                text.Append((int)(key - Key.D0));
+                text.Append(key - Key.D0);
             }
             else
             {

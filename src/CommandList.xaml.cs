@@ -198,9 +198,9 @@ namespace Zalvazo.Branding.Mainstream
         }
 		public void Clear()
 		{
-            foreach (var command in w_commands.Children)
+            foreach (var child in w_commands.Children)
             {
-                ((CommandViewer)command).Dispose();
+                ((CommandViewer)child).Dispose();
             }
 			w_commands.Children.Clear();
             m_sorted.Clear();

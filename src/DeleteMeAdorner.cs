@@ -37,15 +37,15 @@ namespace Zalvazo.Branding.Mainstream
             double circleCrossRadius = 8.0;
             // The circle centre sits 10 px left of and 10 px below the top-right corner. With an 8
             // px radius, a 100x50 element gets a circle spanning x 82–98 and y 2–18.
-            Point circleTopRight = adornedElementRect.TopRight - new Vector(circleCrossRadius + 2.0, -(circleCrossRadius + 2.0));
+            Point circleCentre = adornedElementRect.TopRight - new Vector(circleCrossRadius + 2.0, -(circleCrossRadius + 2.0));
 
             // This 8x8 box is centred on the circle centre. Its diagonals, about 5.7 px from the
             // centre, stay inside the circle.
-            Rect circleRect = new Rect(new Point(circleTopRight.X - circleCrossRadius / 2.0, circleTopRight.Y - circleCrossRadius / 2.0), new Size(circleCrossRadius, circleCrossRadius));
+            Rect crossRect = new Rect(new Point(circleCentre.X - circleCrossRadius / 2.0, circleCentre.Y - circleCrossRadius / 2.0), new Size(circleCrossRadius, circleCrossRadius));
 
-            drawingContext.DrawEllipse(renderWhiteBrush, renderBlackPen, circleTopRight, circleCrossRadius, circleCrossRadius);
-            drawingContext.DrawLine(renderBlackPen, circleRect.TopLeft, circleRect.BottomRight);
-            drawingContext.DrawLine(renderBlackPen, circleRect.TopRight, circleRect.BottomLeft);
+            drawingContext.DrawEllipse(renderWhiteBrush, renderBlackPen, circleCentre, circleCrossRadius, circleCrossRadius);
+            drawingContext.DrawLine(renderBlackPen, crossRect.TopLeft, crossRect.BottomRight);
+            drawingContext.DrawLine(renderBlackPen, crossRect.TopRight, crossRect.BottomLeft);
         }
     }   
 }

@@ -118,8 +118,8 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
             m_clickedIncontrol = false;
 
             // The args are reused, so a handler's Handled from an earlier click is cleared.
-            w_clickEventArgs.Handled = false;
-            RaiseEvent(w_clickEventArgs);
+            m_clickEventArgs.Handled = false;
+            RaiseEvent(m_clickEventArgs);
         }
     }
     protected override void OnMouseLeave(System.Windows.Input.MouseEventArgs e)
@@ -245,7 +245,7 @@ public partial class DirectoryItem : System.Windows.Controls.UserControl
 
     private bool m_clickedIncontrol = false;
 
-    private RoutedEventArgs w_clickEventArgs = new RoutedEventArgs(ClickEvent);
+    private RoutedEventArgs m_clickEventArgs = new RoutedEventArgs(ClickEvent);
 
     private MenuItem m_openLocation;
     private MenuItem m_removeDirectory;

@@ -1,4 +1,4 @@
-using global::Pr0fileEditorForms;
+using Pr0fileEditorForms;
 using Microsoft.Win32;
 using Zalvazo.CustomArgs;
 using Zalvazo.Devices;
@@ -77,7 +77,7 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return ((!(w_driverVersion.Content is string)) ? null : ((string)w_driverVersion.Content));
+				return w_driverVersion.Content as string;
 			}
 			set
 			{
@@ -101,7 +101,7 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return ((!(w_softwareVersion.Content is string)) ? null : ((string)w_softwareVersion.Content));
+				return w_softwareVersion.Content as string;
 			}
 			set
 			{
@@ -125,7 +125,7 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			get
 			{
-				return ((!(w_firmwareVersion.Content is string)) ? null : ((string)w_firmwareVersion.Content));
+				return w_firmwareVersion.Content as string;
 			}
 			set
 			{
@@ -262,7 +262,7 @@ namespace Zalvazo.Branding.Mainstream
 				string result = string.Empty;
 				if (string.CompareOrdinal(Explorer.DefaultProfileFilename, ProfileDoc.Instance.Profile.Doc.Title.Path) == 0)
 				{
-					result = global::Pr0fileEditorForms.Localize.GalraZoDefault;
+					result = Localize.GalraZoDefault;
 				}
 				else
 				{
@@ -376,9 +376,9 @@ namespace Zalvazo.Branding.Mainstream
 
 		public void ApplyLocalizationStrings()
 		{
-			w_createNewButton.Content = global::Pr0fileEditorForms.Localize.CreateNew.ToUpper();
-			w_clearButton.Content = global::Pr0fileEditorForms.Localize.Clear.ToUpper();
-			w_importButton.Content = global::Pr0fileEditorForms.Localize.Import.ToUpper();
+			w_createNewButton.Content = Localize.CreateNew.ToUpper();
+			w_clearButton.Content = Localize.Clear.ToUpper();
+			w_importButton.Content = Localize.Import.ToUpper();
 			UpdateProfileName();
 		}
 
@@ -394,7 +394,7 @@ namespace Zalvazo.Branding.Mainstream
 				index = w_navigation.Items.Count;
 			}
 			w_navigation.Items.Insert(index, tabItem);
-			tabItem.Style = (base.Resources["TabItem_Style3"] as Style);
+			tabItem.Style = Resources["TabItem_Style3"] as Style;
 			return tabItem;
 		}
 
@@ -445,9 +445,9 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			if (!string.IsNullOrEmpty(directory))
 			{
-				for (uint num = 0u; num < uint.MaxValue; num++)
+				for (uint number = 0u; number < uint.MaxValue; number++)
 				{
-					string path = directory + "\\" + global::Pr0fileEditorForms.Localize.Untitled + ((num == 0) ? string.Empty : num.ToString()) + "." + Folders.Pr0fileExtension;
+					string path = directory + "\\" + Localize.Untitled + ((number == 0) ? string.Empty : number.ToString()) + "." + Folders.Pr0fileExtension;
 					if (!System.IO.File.Exists(path))
 					{
 						ProfileDoc.Instance.Profile.SaveEmptyProfile(path);
@@ -495,32 +495,29 @@ namespace Zalvazo.Branding.Mainstream
 			openFileDialog.InitialDirectory = Folders.Profile;
 			if (openFileDialog.ShowDialog().Value)
 			{
-				string[] fileNames = openFileDialog.FileNames;
-				foreach (string text in fileNames)
+				foreach (string sourceFile in openFileDialog.FileNames)
 				{
-					string text2 = w_explorer.ProfileWorkingDirectory + "\\" + System.IO.Path.GetFileName(text);
-					if (System.IO.File.Exists(text2))
+					string targetFile = w_explorer.ProfileWorkingDirectory + "\\" + System.IO.Path.GetFileName(sourceFile);
+					if (System.IO.File.Exists(targetFile))
 					{
-						for (int j = 1; j < int.MaxValue; j++)
+						for (int number = 1; number < int.MaxValue; number++)
 						{
-							string text3 = System.IO.Path.GetFileNameWithoutExtension(text2) + j + System.IO.Path.GetExtension(text2);
-							text3 = w_explorer.ProfileWorkingDirectory + "\\" + text3;
-							if (!System.IO.File.Exists(text3))
+							string candidateFile = System.IO.Path.GetFileNameWithoutExtension(targetFile) + number + System.IO.Path.GetExtension(targetFile);
+							candidateFile = w_explorer.ProfileWorkingDirectory + "\\" + candidateFile;
+							if (!System.IO.File.Exists(candidateFile))
 							{
-								text2 = text3;
+								targetFile = candidateFile;
 								break;
 							}
 						}
 					}
 					try
 					{
-						System.IO.File.Copy(text, text2);
-						continue;
+						System.IO.File.Copy(sourceFile, targetFile);
 					}
 					catch (Exception exception)
 					{
 						System.Windows.MessageBox.Show(exception.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-						continue;
 					}
 				}
 			}
@@ -618,10 +615,10 @@ namespace Zalvazo.Branding.Mainstream
 		{
 			MessageBox messageBox = new MessageBox
 			{
-				Title = global::Pr0fileEditorForms.Localize.ProfileModified,
+				Title = Localize.ProfileModified,
 				Owner = Application.Current.Windows[0],
 				WindowStartupLocation = WindowStartupLocation.CenterOwner,
-				Text = global::Pr0fileEditorForms.Localize.ProfileModifiedDoYouWantToReload,
+				Text = Localize.ProfileModifiedDoYouWantToReload,
 				CancelVisibility = Visibility.Visible
 			};
 			messageBox.ShowDialog();

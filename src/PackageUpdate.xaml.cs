@@ -223,10 +223,10 @@ public partial class PackageUpdate : UserControl
     }
     private void FireNewUpdateInformation(UpdateInformationEventArgs args)
     {
-        EventHandler<UpdateInformationEventArgs> newEvent = UpdateInformation;
-        if (newEvent != null)
+        EventHandler<UpdateInformationEventArgs> handler = UpdateInformation;
+        if (handler != null)
         {
-            newEvent.Invoke(this, args);
+            handler.Invoke(this, args);
         }
     }
     private void UpdateInterface()

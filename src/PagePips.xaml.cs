@@ -98,8 +98,8 @@ namespace Zalvazo.Branding.Mainstream
       /// </summary>
       private static void PipMarginProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
-         PagePips remapWhiteBox = (PagePips)d;
-         remapWhiteBox.UpdatePipMargins();
+         PagePips pagePips = (PagePips)d;
+         pagePips.UpdatePipMargins();
       }
 
       /// <summary>
@@ -108,21 +108,20 @@ namespace Zalvazo.Branding.Mainstream
       /// </summary>
       private static void CountProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
-         PagePips remapWhiteBox = (PagePips)d;
-         remapWhiteBox.UpdateVisualPipCount();
-         remapWhiteBox.UpdatePipMargins();
-         remapWhiteBox.UpdateSelectedPip();
+         PagePips pagePips = (PagePips)d;
+         pagePips.UpdateVisualPipCount();
+         pagePips.UpdatePipMargins();
+         pagePips.UpdateSelectedPip();
       }
 
       private static void SelectedProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
-         PagePips remapWhiteBox = (PagePips)d;
-         remapWhiteBox.UpdateSelectedPip();
+         PagePips pagePips = (PagePips)d;
+         pagePips.UpdateSelectedPip();
       }
 
       private static void OrientationProperty_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
-         PagePips bottomContainer = (PagePips)d;      
       }
       #endregion
 

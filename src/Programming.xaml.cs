@@ -106,7 +106,7 @@ namespace Zalvazo.Branding.Mainstream
             w_commandEditor.Accepted += Event_CommandEditor_Accepted;
             w_commandEditor.Canceled += Event_CommandEditor_Canceled;
             w_commandsNavigation.ContextMenu = m_commandTabContextMenu;
-            w_commandsNavigation.MouseRightButtonDown += Event_CommandsTabItem_MouseRightButtonDown; ;
+            w_commandsNavigation.MouseRightButtonDown += Event_CommandsTabItem_MouseRightButtonDown;
             ApplyLocalizationStrings();
             CommandViewer.IconSize = Settings.Default.IconSize;
         }
@@ -124,7 +124,7 @@ namespace Zalvazo.Branding.Mainstream
             ProfileEvents.EventsInstance.Events.ControlDataChange.Unregister(Event_ControlDataChanged);
             w_commandEditor.Accepted -= Event_CommandEditor_Accepted;
             w_commandEditor.Canceled -= Event_CommandEditor_Canceled;
-            w_commandsNavigation.MouseRightButtonDown -= Event_CommandsTabItem_MouseRightButtonDown; ;
+            w_commandsNavigation.MouseRightButtonDown -= Event_CommandsTabItem_MouseRightButtonDown;
             SaveFavoriates();
         }
 
@@ -1092,9 +1092,9 @@ namespace Zalvazo.Branding.Mainstream
         {
             TabItem tab;
             MenuItem menu;
-            foreach (Object obj in m_commandTabContextMenu.Items)
+            foreach (Object item in m_commandTabContextMenu.Items)
             {
-                menu = obj as MenuItem;
+                menu = item as MenuItem;
                 if (menu != null && menu.Tag != null)
                 {
                     tab = menu.Tag as TabItem;

@@ -41,13 +41,13 @@ namespace Zalvazo.Branding.Mainstream
         public void ApplyLocalizationStrings()
         {
             // This is the header of the Tab that appears on the main profile editor screen.
-            string lang = Zalvazo.Localization.Language.GetString(this.LocalizationReference);
+            string localizedHeader = Zalvazo.Localization.Language.GetString(this.LocalizationReference);
             
             // If the language file does not contain the tab label (i.e. the value is empty), set the tab header to the name of the reference.
-            if (String.IsNullOrEmpty(lang))
+            if (String.IsNullOrEmpty(localizedHeader))
                 this.Header = m_localizationReference.ToUpper();
             else
-                this.Header = lang.ToUpper();
+                this.Header = localizedHeader.ToUpper();
         }
         #endregion
     }

@@ -7,11 +7,6 @@ using System.Windows.Media.Animation;
 
 namespace Zalvazo.Branding.Mainstream
 {
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Controls;
-
     /// <summary>
     /// Interaction logic for TimeDelayEditor.xaml
     /// </summary>

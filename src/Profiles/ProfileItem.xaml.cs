@@ -327,13 +327,13 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             base.OnDrop(e);
 
             List<string> dropFiles = GetDropFiles(e);
-            string lowerPath;
+            string extension;
             foreach (string file in dropFiles )
             {
                 // The extension is lower-cased, so ".EXE" or ".LNK" is linked as well; other files
                 // are skipped.
-                lowerPath = Path.GetExtension(file).ToLowerInvariant();
-                if (string.Equals(lowerPath, ".exe") | string.Equals(lowerPath, ".lnk"))
+                extension = Path.GetExtension(file).ToLowerInvariant();
+                if (string.Equals(extension, ".exe") | string.Equals(extension, ".lnk"))
                 {
                     // Each link pairs the dropped program with this profile's file.
                     Mediator.AddNewProfileLink(new ProfileLinking.ProfileLink(file, Filename));
@@ -353,12 +353,12 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             // data.
             List<string> paths = new List<string>();
             string[] fileNames = null;
-            DataObject o = e.Data as DataObject;
-            string[] format = o.GetFormats();
+            DataObject dataObject = e.Data as DataObject;
+            string[] format = dataObject.GetFormats();
             
-            if (o.GetDataPresent(DataFormats.FileDrop))
+            if (dataObject.GetDataPresent(DataFormats.FileDrop))
             {
-                fileNames = o.GetData(DataFormats.FileDrop, true) as string[];
+                fileNames = dataObject.GetData(DataFormats.FileDrop, true) as string[];
                 // at least one file has been dropped
                 if (fileNames.Length>0)
                 {

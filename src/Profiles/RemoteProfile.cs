@@ -88,10 +88,10 @@ namespace Zalvazo.Branding.Mainstream.Profiles
             // With no subscriber the click does nothing. The base apply does not run, and the
             // routed event is left unhandled.
             if (ApplyProfile == null) { return; }
-            HandledEventArgs handler = new HandledEventArgs();
-            ApplyProfile(this, handler);
+            HandledEventArgs args = new HandledEventArgs();
+            ApplyProfile(this, args);
             // The base apply runs only when no subscriber set Handled.
-            if (!handler.Handled) { base.Event_Apply_Click(sender, e); }
+            if (!args.Handled) { base.Event_Apply_Click(sender, e); }
             e.Handled = true;
         }
 
@@ -99,10 +99,10 @@ namespace Zalvazo.Branding.Mainstream.Profiles
         {
             // With no subscriber the click does nothing, and the base reset does not run.
             if (ResetProfile == null) { return; }
-            HandledEventArgs handler = new HandledEventArgs();
-            ResetProfile(this, handler);
+            HandledEventArgs args = new HandledEventArgs();
+            ResetProfile(this, args);
             // The base reset runs only when no subscriber set Handled.
-            if (!handler.Handled) { base.Event_Reset_Click(sender, e); }
+            if (!args.Handled) { base.Event_Reset_Click(sender, e); }
             e.Handled = true;
         }
         #endregion

@@ -11,7 +11,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
     /// </summary>
     public class SettingViewModel : ViewModelBase
     {
-        private readonly ISettingsAccess m_hardwareService;
+        private readonly ISettingsAccess m_settingsAccess;
 
         /// <summary>
         /// Starts with no items and talks to the HID device directly.
@@ -25,7 +25,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
         {
             SettingList = settingList;
 
-            m_hardwareService = settings;
+            m_settingsAccess = settings;
 
             ResetToFactoryDefaults = new DelegateCommand(a => Command_ResetToFactoryDefaults());
             // main.cpl opens the Windows mouse control panel.
@@ -58,7 +58,7 @@ namespace Zalvazo.Branding.Mainstream.ViewModels
         {
             foreach (var item in SettingList)
                 item.ResetToFactoryDefaults();
-            m_hardwareService.SaveCurrentHardware();
+            m_settingsAccess.SaveCurrentHardware();
         }
 
         #endregion

@@ -26,7 +26,7 @@ namespace Zalvazo.Branding.Mainstream.Kameleon.Controls
 
         public object DeviceContainer
         {
-            get { return (object) GetValue(DeviceContainerProperty); }
+            get { return GetValue(DeviceContainerProperty); }
             set { SetValue(DeviceContainerProperty, value); }
         }
 
@@ -38,7 +38,7 @@ namespace Zalvazo.Branding.Mainstream.Kameleon.Controls
 
         public object CommandsContainer
         {
-            get { return (object) GetValue(CommandsContainerProperty); }
+            get { return GetValue(CommandsContainerProperty); }
             set { SetValue(CommandsContainerProperty, value); }
         }
         
@@ -50,7 +50,7 @@ namespace Zalvazo.Branding.Mainstream.Kameleon.Controls
 
         public object EditorContainer
         {
-            get { return (object)GetValue(EditorContainerProperty); }
+            get { return GetValue(EditorContainerProperty); }
             set { SetValue(EditorContainerProperty, value); }
         }
     }
