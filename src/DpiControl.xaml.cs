@@ -277,11 +277,11 @@ namespace Zalvazo.Branding.Mainstream
 
 			   m_dpiMode = value;
 			   RadioButton rb;
-			   foreach (UIElement o in w_dpiModeStack.Children)
+			   foreach (UIElement child in w_dpiModeStack.Children)
 			   {
-				  if (o is RadioButton)
+				  if (child is RadioButton)
 				  {
-					 rb = o as RadioButton;
+					 rb = child as RadioButton;
 					 // Tag holds the 1-based mode as a string. Checking a button that was
 					 // unchecked raises Event_DpiModeChanged, so a programmatic set also sends
 					 // DpiModeChanged.
@@ -403,11 +403,11 @@ namespace Zalvazo.Branding.Mainstream
 		 RecalculateTickFrequency();
 
 		 RadioButton rb = null;
-		 foreach( UIElement o in w_dpiModeStack.Children )
+		 foreach( UIElement child in w_dpiModeStack.Children )
 		 {
-			if( o is RadioButton )
+			if( child is RadioButton )
 			{
-			   rb = o as RadioButton;
+			   rb = child as RadioButton;
 
 			   //The following 3 lines are a bad fix. It prevens the style from being revert back to the
 			   //default style provided to the radio button internally.
@@ -435,20 +435,20 @@ namespace Zalvazo.Branding.Mainstream
 		 UpdateAxisLabels();
 		 SetOnOffCheckBoxText(w_linkAxisCheckBox);
 
-		 String acceleration = Localize.DpiLevel;
-		 String responseRate = Localize.MouseResponseDpi;
+		 String dpiLevel = Localize.DpiLevel;
+		 String mouseResponseDpi = Localize.MouseResponseDpi;
 		 String linkAxis = Localize.LinkAxis;
 
 		 if (ToUpper)
 		 {
-			acceleration = acceleration.ToUpper();
-			responseRate = responseRate.ToUpper();
+			dpiLevel = dpiLevel.ToUpper();
+			mouseResponseDpi = mouseResponseDpi.ToUpper();
 			linkAxis = linkAxis.ToUpper();
 		 }
 
 		 w_linkAxisLabel.Content = linkAxis;
-		 w_modeLabel.Content = acceleration;
-		 w_title.Content = responseRate;
+		 w_modeLabel.Content = dpiLevel;
+		 w_title.Content = mouseResponseDpi;
 	  }
 
 	  public void UpdateAxisLabels()
@@ -594,11 +594,11 @@ namespace Zalvazo.Branding.Mainstream
 
 		  if (checkBox.IsChecked.Value)
 		  {
-			 checkBox.Content = Pr0fileEditorForms.Localize.On.ToUpper();
+			 checkBox.Content = Localize.On.ToUpper();
 		  }
 		  else
 		  {
-			 checkBox.Content = Pr0fileEditorForms.Localize.Off.ToUpper();
+			 checkBox.Content = Localize.Off.ToUpper();
 		  }
 	   }
 
@@ -698,8 +698,7 @@ namespace Zalvazo.Branding.Mainstream
 			return;
 		 }
 
-		 String s = rb.Tag as String;
-		 DpiMode = UInt32.Parse(s);
+		 DpiMode = UInt32.Parse(rb.Tag as String);
 		 SendDpiModeChangedEvent();
 	  }
 

@@ -18,13 +18,13 @@ namespace Zalvazo.Branding.Mainstream
 
          // A fresh group name per instance keeps the radio buttons of two of these controls on one
          // window from unchecking each other.
-         String l_s = Guid.NewGuid().ToString();
+         String l_groupName = Guid.NewGuid().ToString();
 
-         w_liftOffHeight200.GroupName = l_s;
-         w_liftOffHeight350.GroupName = l_s;
-         w_liftOffHeight500.GroupName = l_s;
-         w_liftOffHeight700.GroupName = l_s;
-         w_liftOffHeight1000.GroupName = l_s;
+         w_liftOffHeight200.GroupName = l_groupName;
+         w_liftOffHeight350.GroupName = l_groupName;
+         w_liftOffHeight500.GroupName = l_groupName;
+         w_liftOffHeight700.GroupName = l_groupName;
+         w_liftOffHeight1000.GroupName = l_groupName;
       }
 
       /// <summary>
@@ -161,34 +161,34 @@ namespace Zalvazo.Branding.Mainstream
       private void UpdateUi()
       {
          // Stays 0 when nothing is checked, so the image then sits at the plain ImageMargin.
-         double l_left = 0.0;
+         double l_liftOffset = 0.0;
          switch (this.Value)
          {
             case Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.TwentyMillimeters:
-               l_left = 2;
+               l_liftOffset = 2;
                break;
 
             case Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.ThirtyFiveMillimeters:
-               l_left = 3.5;
+               l_liftOffset = 3.5;
                break;
 
             case Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.FiftyMillimeters:
-               l_left = 5;
+               l_liftOffset = 5;
                break;
 
             case Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.SeventyMilimeters:
-               l_left = 7;
+               l_liftOffset = 7;
                break;
 
             case Zalvazo.Devices.Sensors.PLN2036.LiftHeight.Distance.OneHundredMilimeters:
-               l_left = 10;
+               l_liftOffset = 10;
                break;
          }
 
          // Two units per millimetre: 3.5 mm gives a bottom margin of ImageMargin.Bottom + 7, 10 mm
          // gives + 20.
-         l_left *= 2;
-         this.w_image.Margin = new Thickness(this.ImageMargin.Left, this.ImageMargin.Top, this.ImageMargin.Right, this.ImageMargin.Bottom + l_left);
+         l_liftOffset *= 2;
+         this.w_image.Margin = new Thickness(this.ImageMargin.Left, this.ImageMargin.Top, this.ImageMargin.Right, this.ImageMargin.Bottom + l_liftOffset);
       }
       #endregion
 

@@ -88,12 +88,11 @@ namespace Zalvazo.Branding.Mainstream
             }
             set
             {
-                LiftHeight.Distance liftHeight = value;
                 foreach (RadioButton radio in m_radios)
                 {
                     // Radios before the match are cleared and the rest are left alone; checking
                     // one radio unchecks the others anyway through the shared group.
-                    if ((LiftHeight.Distance)radio.Tag == liftHeight)
+                    if ((LiftHeight.Distance)radio.Tag == value)
                     {
                         radio.IsChecked = true;
                         break;

@@ -41,12 +41,11 @@ namespace Zalvazo.Branding.Mainstream
 
             // Only direct RadioButton children of the stack are collected; the order here is the
             // order Value searches.
-            var radios_w_liftHeightStack = w_liftHeightStack.Children;
-            foreach (var radio in radios_w_liftHeightStack)
+            foreach (var radio in w_liftHeightStack.Children)
             {
                 if (radio is RadioButton)
                 {
-                    m_radios.Add((RadioButton)((RadioButton)radio));
+                    m_radios.Add((RadioButton)radio);
                 }
             }
 
@@ -95,17 +94,17 @@ namespace Zalvazo.Branding.Mainstream
             {
                 // Stays at 255 when no radio is checked, so callers can see that no distance is
                 // selected.
-                LiftHeight.Distance s_value = (LiftHeight.Distance)255;
+                LiftHeight.Distance liftHeight = (LiftHeight.Distance)255;
 
                 foreach (RadioButton radio in m_radios)
                 {
                     if (radio.IsChecked == true)
                     {
-                        s_value = (LiftHeight.Distance)radio.Tag;
+                        liftHeight = (LiftHeight.Distance)radio.Tag;
                         break;
                     }
                 } 
-                return s_value; 
+                return liftHeight; 
             }
             set
             {             

@@ -242,17 +242,17 @@ namespace Zalvazo.Branding.Mainstream
             return 100;
          }
 
-         Int32 l_final = (int)((maximum - minimum));
-         Int32 l_range = (int)((value - minimum));
+         Int32 l_span = (int)((maximum - minimum));
+         Int32 l_offset = (int)((value - minimum));
 
          // Float arithmetic truncates toward zero, so 1 on a 0..3 range gives 33, not 33.3.
-         Int32 l_s = (int)((100.0f / l_final) * l_range);
+         Int32 l_percent = (int)((100.0f / l_span) * l_offset);
          // Negative results are mirrored to positive before the cast to uint.
-         if (l_s < 0)
+         if (l_percent < 0)
          {
-            l_s *= -1;
+            l_percent *= -1;
          }
-         return ((uint)l_s);
+         return ((uint)l_percent);
       }
       #endregion
 

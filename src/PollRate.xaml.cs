@@ -17,12 +17,12 @@ namespace Zalvazo.Branding.Mainstream
          
          // A unique group name per instance keeps radio buttons in separate PollRate controls
          // independent.
-         String l_s = Guid.NewGuid().ToString();
+         String l_groupName = Guid.NewGuid().ToString();
 
-         this.w_125Radio.GroupName = l_s;
-         this.w_250Radio.GroupName = l_s;
-         this.w_500Radio.GroupName = l_s;
-         this.w_1000Radio.GroupName = l_s;
+         this.w_125Radio.GroupName = l_groupName;
+         this.w_250Radio.GroupName = l_groupName;
+         this.w_500Radio.GroupName = l_groupName;
+         this.w_1000Radio.GroupName = l_groupName;
       }
 
       #region Events

@@ -68,7 +68,7 @@ namespace Zalvazo.Branding.Mainstream
         public uint Value
         {
             get { return (uint)(w_precisionSlider.Value); }
-            set { w_precisionSlider.Value = (double)value; }
+            set { w_precisionSlider.Value = value; }
         }
 
         /// <summary>
@@ -194,11 +194,11 @@ namespace Zalvazo.Branding.Mainstream
             {
                 // Example: a 200 px grid with a 40 px crosshair gives 160. A slider value of 25
                 // gives 40, so Left swings to +40, then -40, then back to 0.
-                double deltaThickness = (w_crosshairGrid.ActualWidth - w_precisionCrosshair.ActualWidth);
-                double halfDeltaThickness = ((w_precisionSlider.Value * deltaThickness) / 100);
+                double freeWidth = (w_crosshairGrid.ActualWidth - w_precisionCrosshair.ActualWidth);
+                double swingOffset = ((w_precisionSlider.Value * freeWidth) / 100);
 
-                m_crosshairThicknes_Step1.Left = halfDeltaThickness;
-                m_crosshairThicknes_Step2.Left = halfDeltaThickness * -1;
+                m_crosshairThicknes_Step1.Left = swingOffset;
+                m_crosshairThicknes_Step2.Left = swingOffset * -1;
 
                 m_animCrosshair_Step1.To = m_crosshairThicknes_Step1;
                 // Starting from the current margin avoids a jump when a run restarts the

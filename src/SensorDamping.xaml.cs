@@ -205,7 +205,7 @@ namespace Zalvazo.Branding.Mainstream
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
-        private void Event_LowSpeedAccuracy_Checked(object sender, RoutedEventArgs e)
+        private void Event_SensorDamping_Checked(object sender, RoutedEventArgs e)
         {
             // Checked fires only for the radio being checked. Unchecking raises nothing here, so
             // one handler covers every change.
